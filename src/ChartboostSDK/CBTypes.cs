@@ -1,0 +1,18 @@
+namespace ChartboostSDK {
+	/// <summary>
+	/// Values start at 1, and no member uses zero.
+	/// </summary>
+	public enum CBLevelType {
+		HIGHEST_LEVEL_REACHED = 1,
+		CURRENT_AREA = 2,
+		CHARACTER_LEVEL = 3,
+		OTHER_SEQUENTIAL = 4,
+		OTHER_NONSEQUENTIAL = 5,
+	}
+
+	public enum CBStatusBarBehavior {
+		Ignore = 0,
+		RespectButtons = 1,
+		Respect = 2,
+	}
+}

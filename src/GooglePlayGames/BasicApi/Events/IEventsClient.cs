@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+
+namespace GooglePlayGames.BasicApi.Events {
+	public interface IEventsClient {
+		void FetchAllEvents(DataSource source, Action<ResponseStatus, List<IEvent>> callback);
+
+		void FetchEvent(DataSource source, string eventId, Action<ResponseStatus, IEvent> callback);
+
+		/// <summary>
+		/// stepsToIncrement is unsigned, so a negative increment cannot be passed.
+		/// </summary>
+		void IncrementEvent(string eventId, uint stepsToIncrement);
+	}
+}

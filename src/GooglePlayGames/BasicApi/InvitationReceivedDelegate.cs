@@ -1,0 +1,6 @@
+namespace GooglePlayGames.BasicApi {
+	/// <summary>
+	/// The handler receives the invitation and a flag for automatic acceptance.
+	/// </summary>
+	public delegate void InvitationReceivedDelegate(GooglePlayGames.BasicApi.Multiplayer.Invitation invitation, bool shouldAutoAccept);
+}
