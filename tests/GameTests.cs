@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The jobs of the main scene, played from the example's scene builder.</summary>
+public class GameTests : Play {
+
+	private List<EnvironmentPart> lanes { get { return get<List<EnvironmentPart>>(scene.spawner, "activeLaneObjects"); } }
+	private Transform target { get { return get<Transform>(scene.player, "target"); } }
+	private Vector3 car { get { return scene.player.transform.position; } }
+
+	/// <summary>The key that takes the good side, or the broken one, of the junction ahead.</summary>
+	private string side(bool good) {
+		bool leftBroken = lanes[2].getType() == EnvironmentPart.Type.LeftBroken;
+		return leftBroken == good ? "right" : "left";
+	}
+
+	private void until(Func<bool> condition) {
+		for (int i = 0; i < 600 && !condition(); i++) {
+			frames(1f / 60);
+		}
+		Assert.True(condition());
+	}
+
+	private void playToJunction(bool good) {
+		command("click ReadyScreen");
+		EnvironmentPart next = lanes[2];
+		command("key " + side(good));
+		until(() => target == (good ? next.endPoint : next.endPointBroken));
+	}
+
+	private void crash() {
+		command("click ReadyScreen");
+		until(() => scene.gameManager.getState() == GameManager.State.EndScreen);
+	}
+
+	/// <summary>Swipes toward the side of the first active phone of the part being driven.</summary>
+	private PluggablePhone plugFirstPhone() {
+		PluggablePhone phone = get<List<PluggablePhone>>(lanes[1], "itemsPool").First(p => p.active);
+		int dir = get<int>(phone, "sideCableDir");
+		command("swipe " + (-dir * 300));
+		Assert.True(phone.active);
+		command("swipe " + (dir * 300));
+		return phone;
+	}
+
+	[Fact]
+	public void readyClickStartsTheRunAndTheCarDrivesToTheFirstEndPoint() {
+		start();
+		Transform first = target;
+		Assert.Equal(0, Vector3.Distance(first.position, new Vector3(-MainScene.partSize, MainScene.partSize - 5, 0)), 3);
+		command("click ReadyScreen");
+		Assert.Equal(GameManager.State.Playing, scene.gameManager.getState());
+		Assert.False(shown("ReadyScreen"));
+		frames(0.5f);
+		Assert.Equal(4, Vector3.Distance(car, new Vector3(0, -5, 0)), 2);
+		Assert.Equal(Vector3.Distance(new Vector3(0, -5, 0), first.position) - 4, Vector3.Distance(car, first.position), 2);
+		frames(1);
+		Assert.True(Vector3.Distance(car, first.position) < 0.1f);
+	}
+
+	[Fact]
+	public void turnsByKeyAndButtonRecycleThePartsAndTurnTheCamera() {
+		start();
+		EnvironmentPart placeholder = lanes[0], startPart = lanes[1], next = lanes[2];
+		playToJunction(true);
+		Assert.True(get<Animator>(startPart, "plugAnimator").enabled);
+		Assert.Same(next, lanes[1]);
+		Assert.DoesNotContain(placeholder, lanes);
+		Assert.Equal(4, lanes.Count);
+		frames(0.65f);
+		Transform camera = get<Transform>(scene.player, "cameraTransform");
+		Assert.NotEqual(0, Math.Round(scene.player.transform.eulerAngles.z));
+		Assert.Equal(0, Mathf.DeltaAngle(camera.eulerAngles.z, -scene.player.transform.eulerAngles.z), 2);
+		EnvironmentPart third = lanes[2];
+		command("click Turn" + (side(true) == "left" ? "Left" : "Right"));
+		until(() => target == third.endPoint);
+		Assert.Equal(GameManager.State.Playing, scene.gameManager.getState());
+	}
+
+	[Fact]
+	public void aTurnIntoTheBrokenSideOrNoTurnEndsTheRun() {
+		start();
+		playToJunction(false);
+		Assert.Equal(GameManager.State.Playing, scene.gameManager.getState());
+		until(() => scene.gameManager.getState() == GameManager.State.EndScreen);
+		Assert.True(shown("EndScreen"));
+		Assert.False(scene.player.GetComponentsInChildren<SpriteRenderer>()[0].enabled);
+		frames(1.2f);
+		Assert.Equal(1, Time.timeScale);
+		frames(0.2f);
+		Assert.Equal(0, Time.timeScale);
+
+		start();
+		crash();
+		Assert.True(shown("EndScreen"));
+	}
+
+	[Fact]
+	public void aSwipeTowardAPhonePlugsItAndPassingItTurnsItOn() {
+		start();
+		playToJunction(true);
+		PluggablePhone phone = plugFirstPhone();
+		Assert.Equal(1, scene.pointsCounter.getPoints());
+		Assert.False(phone.active);
+		Assert.Equal(1.3f, get<Animation>(phone, "sideCablePlugAnimation")["side-cable-plug-right"].speed);
+		until(() => get<GameObject>(phone, "turnedOnObj").activeSelf);
+	}
+
+	[Fact]
+	public void aBeatenRecordIsSavedShownAndReported() {
+		start();
+		playToJunction(true);
+		plugFirstPhone();
+		frames(0.1f);
+		Assert.Equal("1", text("PointsLabel"));
+		until(() => scene.gameManager.getState() == GameManager.State.EndScreen);
+		Assert.Equal(1, scene.pointsCounter.getCurrentRecord());
+		Assert.True(shown("NewRecord"));
+		Assert.Equal("1", text("RecordLabel"));
+		Assert.Equal(1, Social.bestScore("record"));
+	}
+
+	[Fact]
+	public void retryResetsTimeCarRoadAndPointsAndKeepsTheRecord() {
+		start();
+		playToJunction(true);
+		plugFirstPhone();
+		until(() => Time.timeScale == 0);
+		command("click Retry");
+		Assert.Equal(GameManager.State.Ready, scene.gameManager.getState());
+		Assert.Equal(1, Time.timeScale);
+		frames(0.5f);
+		Assert.Equal(new Vector3(0, -5, 0), car);
+		Assert.Equal("0", text("PointsLabel"));
+		Assert.Equal(1, scene.pointsCounter.getCurrentRecord());
+		Assert.Same(lanes[1].endPoint, target);
+		Assert.True(shown("ReadyScreen"));
+		command("click ReadyScreen");
+		frames(0.5f);
+		Assert.Equal(4, Vector3.Distance(car, new Vector3(0, -5, 0)), 2);
+	}
+
+	[Fact]
+	public void creditsComeFromPickupsAndAreKeptBetweenStarts() {
+		start();
+		CachedGameObject credit = get<CachedGameObject[]>(scene.spawner.GetComponent<CreditsObjectsSpawner>(), "creditsPool")[0];
+		scene.player.gameObject.SendMessage("OnTriggerEnter2D", credit.GetComponent<Collider2D>());
+		scene.creditsManager.addCredits(4);
+		Assert.Equal(5, scene.creditsManager.getCredits());
+		crash();
+		Assert.Equal("5", text("CreditsLabel"));
+		start();
+		Assert.Equal(5, scene.creditsManager.getCredits());
+	}
+}

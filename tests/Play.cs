@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Plays the game's scenes as a player does: typed commands, frames of 1/60 s, a repeatable road
+/// and a PlayerPrefs file of the test's own.
+/// </summary>
+public abstract class Play : IDisposable {
+
+	protected MainScene scene;
+
+	protected Play() {
+		PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid() + ".txt");
+		UnityEngine.Random.InitState(7);
+		EngineHost.reset();
+	}
+
+	public void Dispose() {
+		File.Delete(PlayerPrefs.path);
+	}
+
+	/// <summary>Loads the example's main scene again, as a new start of the game.</summary>
+	protected void start() {
+		scene = MainScene.load();
+	}
+
+	protected void command(string line) {
+		Assert.True(Program.run(scene, line.Split(' ')), line);
+	}
+
+	protected static void frames(float seconds) {
+		for (int i = (int)Math.Round(seconds * 60); i > 0; i--) {
+			EngineHost.frame(1f / 60);
+		}
+	}
+
+	protected static bool shown(string name) {
+		return GameObject.Find(name) != null;
+	}
+
+	protected static string text(string name) {
+		return GameObject.Find(name).GetComponent<UILabel>().text;
+	}
+
+	public static T get<T>(object target, string field) {
+		for (Type t = target.GetType(); t != null; t = t.BaseType) {
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (f != null) {
+				return (T)f.GetValue(target);
+			}
+		}
+		throw new ArgumentException(field);
+	}
+}
