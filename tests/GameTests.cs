@@ -54,6 +54,7 @@ public class GameTests : Play {
 		command("click ReadyScreen");
 		Assert.Equal(GameManager.State.Playing, scene.gameManager.getState());
 		Assert.False(shown("ReadyScreen"));
+		Assert.False(Program.run(scene, new string[] { "click", "Retry" }));
 		frames(0.5f);
 		Assert.Equal(4, Vector3.Distance(car, new Vector3(0, -5, 0)), 2);
 		Assert.Equal(Vector3.Distance(new Vector3(0, -5, 0), first.position) - 4, Vector3.Distance(car, first.position), 2);
@@ -154,5 +155,106 @@ public class GameTests : Play {
 		Assert.Equal("5", text("CreditsLabel"));
 		start();
 		Assert.Equal(5, scene.creditsManager.getCredits());
+	}
+
+	[Fact]
+	public void theCarsChooserBrowsesBuysAndSpinsForCars() {
+		start();
+		crash();
+		command("click Cars");
+		Assert.Equal(GameManager.State.CarsChooser, scene.gameManager.getState());
+		frames(0.5f);
+		Assert.True(shown("PlayCar"));
+		command("key right");
+		Assert.Equal(1, scene.carsTouchSwipe.getSelectedCarNumber());
+		Assert.False(shown("PlayCar"));
+		Assert.Equal("100c", text("UnlockText"));
+		Renderer car1 = get<GameObject[]>(scene.carsTouchSwipe, "cars")[1].GetComponent<Renderer>();
+		Assert.Equal(Color.black, car1.materials[0].color);
+		command("click UnlockCar");
+		Assert.False(shown("PlayCar"));
+		scene.creditsManager.addCredits(150);
+		command("click UnlockCar");
+		Assert.Equal(50, scene.creditsManager.getCredits());
+		Assert.True(shown("PlayCar"));
+		Assert.Equal(Color.white, car1.materials[0].color);
+		command("click UnlockRandomCar");
+		Assert.Equal(0, scene.creditsManager.getCredits());
+		Assert.False(shown("CarsBack"));
+		frames(5);
+		Assert.True(shown("CarsBack"));
+		Assert.Equal(1, PlayerPrefs.GetInt("unlockedCar_" + scene.carsTouchSwipe.getSelectedCarNumber()));
+		command("click CarsBack");
+		Assert.Equal(GameManager.State.EndScreen, scene.gameManager.getState());
+		Assert.True(shown("EndScreen"));
+	}
+
+	[Fact]
+	public void theShopRecoloursWithABackgroundAndSellsBallsToTheRoad() {
+		start();
+		command("send Shop backgroundClicked 2");
+		Assert.Equal(2, PlayerPrefs.GetInt("pickedBackground"));
+		Assert.Equal(new Color(0.1f, 0.5f, 0.2f), scene.roadMaterial.color);
+		Assert.False(shown("Bg2"));
+		command("send Shop ballClicked 1");
+		Assert.True(shown("Ball1"));
+		scene.creditsManager.addCredits(30);
+		command("send Shop ballClicked 1");
+		Assert.Equal(0, scene.creditsManager.getCredits());
+		Assert.False(shown("Ball1"));
+		crash();
+		command("click Retry");
+		frames(0.5f);
+		Assert.Contains(get<List<PluggablePhone>>(lanes[2], "itemsPool"), p => p.ID == 1);
+	}
+
+	[Fact]
+	public void settingsToggleAreSavedAndAppliedAtTheNextStart() {
+		start();
+		crash();
+		command("click Settings");
+		Assert.Equal(GameManager.State.Settings, scene.gameManager.getState());
+		command("click Sound");
+		Assert.Equal(0, scene.uiAudio.volume);
+		command("click Sound");
+		Assert.Equal(0.64f, scene.uiAudio.volume);
+		command("click Sound");
+		command("click Music");
+		command("click Shadows");
+		Assert.Equal(0, scene.music.volume);
+		Assert.Equal(LightShadows.None, scene.light.shadows);
+		command("click Done");
+		Assert.Equal(GameManager.State.Ready, scene.gameManager.getState());
+		start();
+		Assert.Equal(0, scene.uiAudio.volume);
+		Assert.Equal(0, scene.music.volume);
+		Assert.Equal(LightShadows.None, scene.light.shadows);
+	}
+
+	[Fact]
+	public void aWatchedVideoPaysTwentyCreditsAndHidesItsButton() {
+		start();
+		crash();
+		frames(0.1f);
+		command("click WatchVideo");
+		Assert.Equal(20, scene.creditsManager.getCredits());
+		Assert.Equal("20", text("CreditsLabel"));
+		Assert.False(shown("WatchVideo"));
+	}
+
+	[Fact]
+	public void theBackgroundFadesBetweenThePickedQuadColours() {
+		start();
+		QuadColorSwitcher switcher = scene.quadColorSwitcher;
+		Color first = get<Color>(switcher, "firstColor"), second = get<Color>(switcher, "secondColor");
+		List<Color> palette = get<List<Color>>(switcher, "colors");
+		Assert.NotEqual(first, second);
+		frames(2.5f);
+		Color now = get<Material>(switcher, "mat").color;
+		Assert.Equal((first.g + second.g) / 2, now.g, 1);
+		frames(2.6f);
+		Assert.Equal(second, get<Color>(switcher, "firstColor"));
+		Assert.Contains(get<Color>(switcher, "secondColor"), palette);
+		Assert.NotEqual(second, get<Color>(switcher, "secondColor"));
 	}
 }

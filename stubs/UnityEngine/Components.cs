@@ -87,9 +87,6 @@ namespace UnityEngine {
 	public class Animation : Behaviour {
 		private Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
-		/// <summary>Stand-in's own: the clip played last, null before any.</summary>
-		public string playing { get; private set; }
-
 		public AnimationState this[string clip] {
 			get {
 				if (!states.ContainsKey(clip)) {
@@ -99,12 +96,9 @@ namespace UnityEngine {
 			}
 		}
 
-		public bool Play() { return Play(playing ?? "default"); }
+		public bool Play() { return true; }
 
-		public bool Play(string clip) {
-			playing = clip;
-			return true;
-		}
+		public bool Play(string clip) { return true; }
 
 		internal override void afterClone() {
 			base.afterClone();

@@ -103,7 +103,6 @@ namespace UnityEngine {
 				}
 				return new Vector3(degrees(ex), degrees(ey), degrees(ez));
 			}
-			set { this = Euler(value); }
 		}
 
 		private static float degrees(double rad) {
