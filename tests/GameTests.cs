@@ -130,6 +130,7 @@ public class GameTests : Play {
 		playToJunction(true);
 		plugFirstPhone();
 		until(() => Time.timeScale == 0);
+		Assert.Equal(GameManager.State.EndScreen, scene.gameManager.getState());
 		command("click Retry");
 		Assert.Equal(GameManager.State.Ready, scene.gameManager.getState());
 		Assert.Equal(1, Time.timeScale);
@@ -236,6 +237,7 @@ public class GameTests : Play {
 		start();
 		crash();
 		frames(0.1f);
+		Assert.True(shown("WatchVideo"));
 		command("click WatchVideo");
 		Assert.Equal(20, scene.creditsManager.getCredits());
 		Assert.Equal("20", text("CreditsLabel"));

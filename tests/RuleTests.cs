@@ -10,15 +10,19 @@ public class RuleTests : Play {
 	[Fact]
 	public void theNextTargetIsTheBrokenEndTheGoodEndOrTheEndOfTheGame() {
 		foreach (int dir in new int[] { -1, 1 }) {
-			start();
-			command("click ReadyScreen");
-			EnvironmentPart next = lanes[2];
-			bool broken = next.getType() == (dir < 0 ? EnvironmentPart.Type.LeftBroken : EnvironmentPart.Type.RightBroken);
-			EnvironmentPart oldest = lanes[0];
-			Assert.Same(broken ? next.endPointBroken : next.endPoint, scene.spawner.getNextTarget(dir));
-			Assert.Equal(broken, get<bool>(scene.player, "locked"));
-			Assert.Equal(broken, lanes[0] == oldest);
-			Assert.Same(next, lanes[broken ? 2 : 1]);
+			foreach (bool broken in new bool[] { true, false }) {
+				EnvironmentPart next;
+				do {
+					start();
+					next = lanes[2];
+				} while (broken != (next.getType() == (dir < 0 ? EnvironmentPart.Type.LeftBroken : EnvironmentPart.Type.RightBroken)));
+				command("click ReadyScreen");
+				EnvironmentPart oldest = lanes[0];
+				Assert.Same(broken ? next.endPointBroken : next.endPoint, scene.spawner.getNextTarget(dir));
+				Assert.Equal(broken, get<bool>(scene.player, "locked"));
+				Assert.Equal(broken, lanes[0] == oldest);
+				Assert.Same(next, lanes[broken ? 2 : 1]);
+			}
 		}
 		Assert.Null(scene.spawner.getNextTarget(0));
 		Assert.Equal(GameManager.State.EndScreen, scene.gameManager.getState());

@@ -184,7 +184,7 @@ namespace UnityEngine {
 			GameObject rootCopy = (GameObject)map[root];
 			rootCopy.name = root.name + "(Clone)";
 			Transform rootTransform = rootCopy.transform;
-			typeof(Transform).GetField("parentTransform", anyInstance).SetValue(rootTransform, null);
+			rootTransform.parentTransform = null;
 			rootTransform.localPosition = root.transform.position;
 			rootTransform.localRotation = root.transform.rotation;
 			foreach (Component c in sources) {

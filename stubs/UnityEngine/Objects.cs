@@ -210,7 +210,7 @@ namespace UnityEngine {
 		private Vector3 localPos;
 		private Quaternion localRot = Quaternion.identity;
 		private Vector3 scale = Vector3.one;
-		private Transform parentTransform;
+		internal Transform parentTransform;
 		internal List<Transform> children = new List<Transform>();
 
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
