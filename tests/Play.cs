@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -48,12 +47,6 @@ public abstract class Play : IDisposable {
 	}
 
 	public static T get<T>(object target, string field) {
-		for (Type t = target.GetType(); t != null; t = t.BaseType) {
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) {
-				return (T)f.GetValue(target);
-			}
-		}
-		throw new ArgumentException(field);
+		return (T)MainScene.field(target, field).GetValue(target);
 	}
 }
