@@ -80,6 +80,16 @@ public static class Program {
 	private static void show(MainScene scene) {
 		Vector3 car = scene.player.transform.position;
 		Console.WriteLine("state " + scene.gameManager.getState() + ", car at " + car + ", time scale " + Time.timeScale);
+		foreach (EnvironmentPart part in UnityEngine.Object.FindObjectsOfType<EnvironmentPart>()) {
+			Console.WriteLine("  road " + part.getType() + " at " + part.transform.position + ", end " + part.endPoint.position + ", broken end " + part.endPointBroken.position);
+		}
+		foreach (PluggablePhone phone in UnityEngine.Object.FindObjectsOfType<PluggablePhone>()) {
+			if (phone.active) {
+				string side = (phone.transform.localRotation * Vector3.up).x > 0 ? "right" : "left";
+				bool credit = (bool)MainScene.field(phone, "isCredit").GetValue(phone);
+				Console.WriteLine("  phone at " + phone.transform.position + ", swipe " + side + (credit ? ", credit" : ""));
+			}
+		}
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>()) {
 			Console.WriteLine("  " + label.name + ": " + label.text);
 		}

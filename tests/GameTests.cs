@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -108,6 +109,36 @@ public class GameTests : Play {
 		Assert.False(phone.active);
 		Assert.Equal(1.3f, get<Animation>(phone, "sideCablePlugAnimation")["side-cable-plug-right"].speed);
 		until(() => get<GameObject>(phone, "turnedOnObj").activeSelf);
+	}
+
+	[Fact]
+	public void showListsTheRoadAndTheSideOfEachPhoneStillToPlug() {
+		start();
+		playToJunction(true);
+		PluggablePhone plugged = plugFirstPhone();
+		PluggablePhone credit = get<PluggablePhone>(lanes[2], "creditObj");
+		credit.gameObject.SetActive(true);
+		credit.setDir(-1);
+		StringWriter output = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(output);
+		try {
+			command("show");
+		} finally {
+			Console.SetOut(console);
+		}
+		string[] lines = output.ToString().Split(Environment.NewLine);
+		foreach (EnvironmentPart part in lanes) {
+			Assert.Contains("  road " + part.getType() + " at " + part.transform.position + ", end " + part.endPoint.position + ", broken end " + part.endPointBroken.position, lines);
+		}
+		PluggablePhone[] toPlug = UnityEngine.Object.FindObjectsOfType<PluggablePhone>().Where(p => p.active).ToArray();
+		Assert.Contains(credit, toPlug);
+		Assert.DoesNotContain(plugged, toPlug);
+		foreach (PluggablePhone phone in toPlug) {
+			string side = get<int>(phone, "sideCableDir") == 1 ? "right" : "left";
+			Assert.Contains("  phone at " + phone.transform.position + ", swipe " + side + (get<bool>(phone, "isCredit") ? ", credit" : ""), lines);
+		}
+		Assert.Equal(toPlug.Length, lines.Count(l => l.StartsWith("  phone at ")));
 	}
 
 	[Fact]
