@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -185,24 +184,19 @@ public class BehaviourTests : Play {
 		GameObject parent = obj("Parent", null, 3, 0);
 		add<TestInst>(parent, "prefab", prefab);
 		add<TakeScreenshot>(spinner);
-		StringWriter output = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(output);
-		try {
+		string output = printed(() => {
 			frames(0.5f);
 			Input.pressKey(KeyCode.S);
 			frames(1f / 60);
 			Input.pressKey(KeyCode.S);
 			frames(1f / 60);
-		} finally {
-			Console.SetOut(console);
-		}
+		});
 		Assert.Equal(new Vector3(100 + 2f / 5 + 0.5f, 1, 0).ToString(), follower.transform.position.ToString());
 		Assert.Equal(0.5f * 2 * 50 + 2f / 60 * 100, spinner.transform.eulerAngles.y, 1);
 		Assert.False(spinner.GetComponent<DisableGUI>().useGUILayout);
 		Assert.Same(parent.transform, GameObject.Find("Prefab(Clone)").transform.parent);
-		Assert.Contains("ip4_0.jpg", output.ToString());
-		Assert.Contains("ip4_1.jpg", output.ToString());
+		Assert.Contains("ip4_0.jpg", output);
+		Assert.Contains("ip4_1.jpg", output);
 	}
 
 	[Fact]

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -119,15 +118,7 @@ public class GameTests : Play {
 		PluggablePhone credit = get<PluggablePhone>(lanes[2], "creditObj");
 		credit.gameObject.SetActive(true);
 		credit.setDir(-1);
-		StringWriter output = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(output);
-		try {
-			command("show");
-		} finally {
-			Console.SetOut(console);
-		}
-		string[] lines = output.ToString().Split(Environment.NewLine);
+		string[] lines = printed(() => command("show")).Split(Environment.NewLine);
 		foreach (EnvironmentPart part in lanes) {
 			Assert.Contains("  road " + part.getType() + " at " + part.transform.position + ", end " + part.endPoint.position + ", broken end " + part.endPointBroken.position, lines);
 		}

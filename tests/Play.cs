@@ -38,6 +38,19 @@ public abstract class Play : IDisposable {
 		}
 	}
 
+	/// <summary>What the action writes to standard output.</summary>
+	protected static string printed(Action action) {
+		StringWriter output = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(output);
+		try {
+			action();
+		} finally {
+			Console.SetOut(console);
+		}
+		return output.ToString();
+	}
+
 	protected static bool shown(string name) {
 		return GameObject.Find(name) != null;
 	}
