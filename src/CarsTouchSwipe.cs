@@ -161,9 +161,9 @@ public class CarsTouchSwipe : MonoBehaviour {
 		// Dragging more than half a unit off the selected car moves the selection by exactly one
 		// car, whatever the drag length.
 		if(currentX - selectedCar * spaceBetweenCars > 0.5f) {
-			--selectedCar;
-		} else if(currentX - selectedCar * spaceBetweenCars < -0.5f) {
 			++selectedCar;
+		} else if(currentX - selectedCar * spaceBetweenCars < -0.5f) {
+			--selectedCar;
 		}
 
 		moving = false;

@@ -15,6 +15,7 @@ public class CreditsManager : MonoBehaviour {
 	void Start () {
 		// A missing key reads as 0 credits.
 		credits = PlayerPrefs.GetInt("credits");
+		updateCreditsPlayerPrefs();
 	}
 
 	public int getCredits() {

@@ -184,6 +184,12 @@ public class Player : MonoBehaviour {
 		startPos = transform.position;
 		startEulerAngles = transform.eulerAngles;
 
+		if (bgTransform != null){
+
+			bgStartY = bgTransform.position.y;
+
+		}
+
 		int n = PlayerPrefs.GetInt("pickedCarNumber");
 		wallTrailLeft.enableEmission = false;
 		wallTrailRight.enableEmission = false;
@@ -341,13 +347,13 @@ public class Player : MonoBehaviour {
 
 				} else{
 
-					startRotation = cameraTransform.eulerAngles.z;
-
 					Vector3 eul = cameraTransform.eulerAngles;
 				
 					eul.z = -currentCarRotation;
 
 					cameraTransform.eulerAngles = eul;
+
+					startRotation = cameraTransform.eulerAngles.z;
 
 					rotateCamera = false;
 
@@ -483,8 +489,8 @@ public class Player : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Waits waitTime in scaled time, then puts the car, trail, particles and camera back to their
-	/// start state. Trail time 0 wipes the old trail.
+	/// Waits waitTime in scaled time, then puts the car, background, trail, particles and camera back
+	/// to their start state. Trail time 0 wipes the old trail.
 	/// </summary>
 	IEnumerator co(){
 		
@@ -496,6 +502,19 @@ public class Player : MonoBehaviour {
 
 		transform.position = startPos;
 		transform.eulerAngles = startEulerAngles;
+
+		lastTempY = 0;
+
+		if (bgTransform != null){
+
+			Vector3 bgPos = bgTransform.position;
+
+			bgPos.y = bgStartY;
+
+			bgTransform.position = bgPos;
+
+		}
+
 		GetComponent<Rigidbody2D>().velocity = new Vector2(0,0);
 		GetComponent<Rigidbody2D>().angularVelocity = 0;
 

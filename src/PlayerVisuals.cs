@@ -44,6 +44,8 @@ public class PlayerVisuals : MonoBehaviour {
 		// material is read in Start, so this must not run before Start.
 		material.SetColor("_Color", Color.grey);
 
+		explode();
+
 		if (engineSmoke == null){
 			return;
 		}
@@ -52,8 +54,6 @@ public class PlayerVisuals : MonoBehaviour {
 		engineSmoke.emissionRate = 50;
 		engineSmoke.Stop();
 		engineSmoke.Play();
-
-		explode();
 
 	}
 

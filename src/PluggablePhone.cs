@@ -165,7 +165,7 @@ public class PluggablePhone : MonoBehaviour {
 		// Plays from halfway at 1.3x speed to finish the plug-in.
 		sideCablePlugAnimation["side-cable-plug-right"].normalizedTime = 0.5f;
 		sideCablePlugAnimation["side-cable-plug-right"].speed = 1.3f;
-		sideCableAnimation.Play();
+		sideCablePlugAnimation.Play ("side-cable-plug-right");
 
 		if (isCredit){
 

@@ -5,7 +5,7 @@ public class TireSmoke : MonoBehaviour {
 	private ParticleSystem particleSystem;
 	private float maxEmissionRate;
 
-	private bool lastState;
+	private bool lastState = true;
 
 	// Use this for initialization
 	void Start () {
@@ -16,8 +16,8 @@ public class TireSmoke : MonoBehaviour {
 	}
 
 	public void activate(bool st){
-		// The rate is written only on a change. Because lastState starts false, activate(false)
-		// before any true does nothing.
+		// The rate is written only on a change. lastState starts true, as the emission is on at
+		// start.
 		if(st!=lastState){
 			lastState = st;
 			if(st){

@@ -240,6 +240,7 @@ public class EnvironmentPart : MonoBehaviour
                     }
                 }
             }
+            unlockedItems = unlockedItemsNow;
         }
         if (itemsPool != null)
         {

@@ -104,7 +104,7 @@ public class BehaviourTests : Play {
 		Assert.NotSame(explosion, pool.getExplosion());
 
 		tireSmoke.activate(false);
-		Assert.Equal(10, tire.emissionRate);
+		Assert.Equal(0, tire.emissionRate);
 		tireSmoke.activate(true);
 		tireSmoke.activate(false);
 		Assert.Equal(0, tire.emissionRate);

@@ -165,6 +165,20 @@ public class GameTests : Play {
 		command("click ReadyScreen");
 		frames(0.5f);
 		Assert.Equal(4, Vector3.Distance(car, new Vector3(0, -5, 0)), 2);
+
+		Transform background = GameObject.Find("Background").transform;
+		MainScene.set(scene.player, "bgTransform", background);
+		while (car.y < 100) {
+			EnvironmentPart next = lanes[2];
+			command("key " + side(true));
+			until(() => target == next.endPoint);
+			frames(0.65f);
+		}
+		Assert.Equal(100, background.position.y);
+		until(() => Time.timeScale == 0);
+		command("click Retry");
+		frames(0.5f);
+		Assert.Equal(0, background.position.y);
 	}
 
 	[Fact]
@@ -228,7 +242,10 @@ public class GameTests : Play {
 		crash();
 		command("click Retry");
 		frames(0.5f);
-		Assert.Contains(get<List<PluggablePhone>>(lanes[2], "itemsPool"), p => p.ID == 1);
+		EnvironmentPart part = lanes[2];
+		part.gameObject.SetActive(false);
+		part.gameObject.SetActive(true);
+		Assert.Single(get<List<PluggablePhone>>(part, "itemsPool"), p => p.ID == 1);
 	}
 
 	[Fact]

@@ -98,12 +98,12 @@ public class RuleTests : Play {
 		start();
 		scene.gameManager.openCarsChooser();
 		frames(0.5f);
-		command("swipe 300");
+		command("swipe -300");
 		Assert.Equal(0, scene.carsTouchSwipe.getSelectedCarNumber());
-		command("swipe -1000");
+		command("swipe 1000");
 		Assert.Equal(1, scene.carsTouchSwipe.getSelectedCarNumber());
 		frames(0.5f);
-		command("swipe -50");
+		command("swipe 50");
 		Assert.Equal(1, scene.carsTouchSwipe.getSelectedCarNumber());
 		command("key right");
 		command("key right");
