@@ -24,11 +24,15 @@ public class GameTests : Play {
 		Assert.True(condition());
 	}
 
-	private void playToJunction(bool good) {
-		command("click ReadyScreen");
+	private void turnAtJunction(bool good) {
 		EnvironmentPart next = lanes[2];
 		command("key " + side(good));
 		until(() => target == (good ? next.endPoint : next.endPointBroken));
+	}
+
+	private void playToJunction(bool good) {
+		command("click ReadyScreen");
+		turnAtJunction(good);
 	}
 
 	private void crash() {
@@ -169,9 +173,7 @@ public class GameTests : Play {
 		Transform background = GameObject.Find("Background").transform;
 		MainScene.set(scene.player, "bgTransform", background);
 		while (car.y < 100) {
-			EnvironmentPart next = lanes[2];
-			command("key " + side(true));
-			until(() => target == next.endPoint);
+			turnAtJunction(true);
 			frames(0.65f);
 		}
 		Assert.Equal(100, background.position.y);
