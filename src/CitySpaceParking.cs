@@ -22,7 +22,7 @@ public class CitySpaceParking : MonoBehaviour {
 		int carsAmount = Random.Range(minCars, maxCars + 1);
 		carsPool = new CachedGameObject[carsAmount];
 		for(int i = 0; i < carsAmount; ++i) {
-			carsPool[i] = ((GameObject) Instantiate(carPrefabs[Random.Range(0, carPrefabs.Length)])).GetComponent<CachedGameObject>();
+			carsPool[i] = Instantiate(carPrefabs[Random.Range(0, carPrefabs.Length)]).GetComponent<CachedGameObject>();
 			TrafficCar car = carsPool[i].GetComponent<TrafficCar>();
 			if(car != null) {
 				// Faces each parked car one of two ways at random, either 0 or 180 degrees.

@@ -31,7 +31,7 @@ public class CreditsObjectsSpawner : MonoBehaviour {
 		creditsPool = new CachedGameObject[poolSize];
 
 		for(int i = 0; i < poolSize; ++i) {
-			CachedGameObject credit = ((GameObject) Instantiate(creditPrefab)).GetComponent<CachedGameObject>();
+			CachedGameObject credit = Instantiate(creditPrefab).GetComponent<CachedGameObject>();
 			credit.getTransform().parent = transform;
 			credit.getGameObject().SetActive(false);
 			creditsPool[i] = credit;

@@ -24,13 +24,13 @@ public class EffectsPool : MonoBehaviour {
 		}
 		engineSmokePool = new ParticleSystem[engineSmokePoolSize];
 		for(int i = 0; i < engineSmokePoolSize; ++i) {
-			engineSmokePool[i] = ((GameObject)Instantiate(engineSmoke)).GetComponent<ParticleSystem>();
+			engineSmokePool[i] = Instantiate(engineSmoke).GetComponent<ParticleSystem>();
 			engineSmokePool[i].gameObject.SetActive(false);
 		}
 
 		explosionPool = new ParticleSystem[explosionPoolSize];
 		for(int i = 0; i < explosionPoolSize; ++i) {
-			explosionPool[i] = ((GameObject)Instantiate(explosion)).GetComponent<ParticleSystem>();
+			explosionPool[i] = Instantiate(explosion).GetComponent<ParticleSystem>();
 			explosionPool[i].gameObject.SetActive(false);
 		}
 	}

@@ -85,7 +85,7 @@ public class Player : MonoBehaviour {
 
 		}
 
-		maxSpeed = minMaxSpeed + (maxMaxSpeed - minMaxSpeed) * ((float)dif/100f);
+		maxSpeed = minMaxSpeed + (maxMaxSpeed - minMaxSpeed) * (dif/100f);
 
 	}
 

@@ -49,7 +49,7 @@ public class Spawner : MonoBehaviour {
 
     	//create pool
     	for(int i=0;i<poolSize/2;i++){
-    		GameObject go = (GameObject)Instantiate(leftPrefab);
+    		GameObject go = Instantiate(leftPrefab);
             EnvironmentPart part = go.GetComponent<EnvironmentPart>();
             part.unlockableManager = unlockableManager;
             part.init();
@@ -60,7 +60,7 @@ public class Spawner : MonoBehaviour {
     	}
 
     	for(int i=poolSize/2;i<poolSize;i++){
-    		GameObject go = (GameObject)Instantiate(rightPrefab);
+    		GameObject go = Instantiate(rightPrefab);
             EnvironmentPart part = go.GetComponent<EnvironmentPart>();
             part.unlockableManager = unlockableManager;
             part.init();
@@ -174,7 +174,7 @@ public class Spawner : MonoBehaviour {
     	// This retries until it finds a RightBroken part, so the rest of the pool must hold at
     	// least one.
     	do{
-    		part = inactiveParts[(int)Random.Range(0, inactiveParts.Count)];
+    		part = inactiveParts[Random.Range(0, inactiveParts.Count)];
     	}while(!part.getType().Equals(EnvironmentPart.Type.RightBroken));
     	part.getTransform().position = new Vector3(0f, -5f, 0f);
     	part.getTransform().eulerAngles = new Vector3(0f, 0f, 0f);

@@ -7,7 +7,7 @@ public class TestInst : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Setting transform.parent directly keeps the copy's world position.
-		GameObject go = (GameObject) Instantiate(prefab);
+		GameObject go = Instantiate(prefab);
 		go.transform.parent = this.transform;
 	}
 	

@@ -58,7 +58,7 @@ public class TrafficLane : MonoBehaviour {
     	for(int i=0;i<poolSize;i++){
     		// Each prefab must carry CachedGameObject and TrafficCar. poolSize caps the number of
     		// cars on the lane at once.
-    		GameObject go = (GameObject)Instantiate(carPrefabs[(int)Random.Range(0, carPrefabs.Length)]);
+    		GameObject go = Instantiate(carPrefabs[Random.Range(0, carPrefabs.Length)]);
     		CachedGameObject cgo = go.GetComponent<CachedGameObject>();
     		cgo.getGameObject().SetActive(false);
     		carsPool[i] = cgo;
@@ -126,7 +126,7 @@ public class TrafficLane : MonoBehaviour {
 						// The nth prespawned car is moved (n*2.3+1)/5 of the centre-to-end
 						// distance, times a random 0.6 to 1.4. With a distance of 10, n=0 gives 2
 						// and n=1 gives 6.6 before scaling.
-						cgo.getTransform().position += ((float)prespawnedCars * 2.3f+1f) * Vector3.Distance(rightPoint.position, t.position) / 5f * Random.Range(0.6f, 1.4f) * (rightPoint.position-t.position).normalized;
+						cgo.getTransform().position += (prespawnedCars * 2.3f+1f) * Vector3.Distance(rightPoint.position, t.position) / 5f * Random.Range(0.6f, 1.4f) * (rightPoint.position-t.position).normalized;
 						prespawnedCars++;
 						// After prespawnCarsAmount cars, interval spawning resumes and the counter
 						// resets for the next enable.
@@ -140,7 +140,7 @@ public class TrafficLane : MonoBehaviour {
 				}else{
 					cgo.getTransform().position = rightPoint.position;
 					if(prespawnCar){
-						cgo.getTransform().position += ((float)prespawnedCars * 2.3f+1f) * Vector3.Distance(leftPoint.position, t.position) / 5f * Random.Range(0.6f, 1.4f)  * (leftPoint.position-t.position).normalized;
+						cgo.getTransform().position += (prespawnedCars * 2.3f+1f) * Vector3.Distance(leftPoint.position, t.position) / 5f * Random.Range(0.6f, 1.4f)  * (leftPoint.position-t.position).normalized;
 						prespawnedCars++;
 						if(prespawnedCars==prespawnCarsAmount){
 							prespawnCar = false;
