@@ -190,7 +190,6 @@ public class Player : MonoBehaviour {
 
 		}
 
-		int n = PlayerPrefs.GetInt("pickedCarNumber");
 		wallTrailLeft.enableEmission = false;
 		wallTrailRight.enableEmission = false;
 
@@ -261,8 +260,6 @@ public class Player : MonoBehaviour {
 				
 				chosenDir = 1;
 
-				rotation = -45;
-
 				rotation = -45 + Mathf.DeltaAngle(cameraTransform.eulerAngles.z, carTransform.eulerAngles.z);
 
 				target.parent.GetComponent<EnvironmentPart>().turnAnim(1);
@@ -277,7 +274,6 @@ public class Player : MonoBehaviour {
 	private IEnumerator startAnimLeft(){
 
 		chosenDir = -1;
-		rotation = 45;
 
 		rotation = 45 + Mathf.DeltaAngle(cameraTransform.eulerAngles.z, carTransform.eulerAngles.z);
 
@@ -292,7 +288,6 @@ public class Player : MonoBehaviour {
 	private IEnumerator startAnimRight(){
 		
 		chosenDir = 1;
-		rotation = -45;
 
 		rotation = -45 + Mathf.DeltaAngle(cameraTransform.eulerAngles.z, carTransform.eulerAngles.z);
 

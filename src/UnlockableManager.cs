@@ -145,8 +145,6 @@ public class UnlockableManager : MonoBehaviour {
 			selectBackground(forceBgColor);
 		}
 
-		int ball = getPickedBallIndex();
-
 		initBackgrounds();
 		initBalls();
 	}
