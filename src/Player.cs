@@ -479,7 +479,7 @@ public class Player : MonoBehaviour {
 
 	public void resetCar(){
 		
-		StartCoroutine("co");
+		StartCoroutine("resetCarAfterWait");
 	
 	}
 	
@@ -487,7 +487,7 @@ public class Player : MonoBehaviour {
 	/// Waits waitTime in scaled time, then puts the car, background, trail, particles and camera back
 	/// to their start state. Trail time 0 wipes the old trail.
 	/// </summary>
-	IEnumerator co(){
+	IEnumerator resetCarAfterWait(){
 		
 		yield return new WaitForSeconds(waitTime);
 

@@ -112,7 +112,7 @@ public class EnvironmentPart : MonoBehaviour
             creditObj.yAxis = yAxis;
             creditObj.transform.localPosition = creditSlotTransform.localPosition;
         }
-        StartCoroutine("delay");
+        StartCoroutine("resetPart");
     }
 
     GameObject o;
@@ -122,7 +122,7 @@ public class EnvironmentPart : MonoBehaviour
 
     List<int> unlockedItems;
 
-    IEnumerator delay()
+    IEnumerator resetPart()
     {
         foreach (GameObject o in startObjs)
         {
@@ -244,7 +244,7 @@ public class EnvironmentPart : MonoBehaviour
         }
         if (itemsPool != null)
         {
-            StartCoroutine("delay");
+            StartCoroutine("resetPart");
         }
     }
 
